@@ -1,0 +1,7 @@
+namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
+{
+    public interface IWorkerThread
+    {
+        void RetrieveWorkItem();
+    }
+}
