@@ -4,7 +4,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
     /// Contract for a queue of items waiting to be processed
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    public interface IQueueController<T>
+    public interface IQueueController<T> where T : QueueItem
     {
         /// <summary>
         /// To enqueue items

@@ -1,0 +1,4 @@
+using Xunit;
+
+// LogCapture swaps the process's standard error: tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
