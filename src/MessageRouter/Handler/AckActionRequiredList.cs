@@ -54,7 +54,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
         /// <returns>returns true if the AckrRequired else false.</returns>
         bool IAckActionRequired.CheckForActionNeeded(BaseModel message)
         {
-            if (ackActionRequired.FirstOrDefault(item => item.MessageID == message.MessageHeader!.MessageID && item.Command == message.MessageHeader!.Command) is null)
+            if (ackActionRequired.FirstOrDefault(item => item.MessageID == message.MessageHeader.MessageID && item.Command == message.MessageHeader.Command) is null)
             {
                 return false;
             }

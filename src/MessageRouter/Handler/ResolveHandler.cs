@@ -49,7 +49,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
                         this._serviceProvider.GetServices(typeof(IBaseHandler))
                         is IEnumerable<object> list
                         ? list.FirstOrDefault(x =>
-                        string.Equals(x.GetType().Name, $"{request.MessageId}{"Api"}",
+                        string.Equals(x.GetType().Name, $"{request.MessageId}Api",
                         StringComparison.InvariantCultureIgnoreCase))
                         : null;
 
@@ -72,7 +72,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
                         this._serviceProvider.GetServices(typeof(IBaseHandler))
                         is IEnumerable<object> list
                         ? list.FirstOrDefault(x =>
-                        string.Equals(x.GetType().Name, $"{apiId}{"Api"}",
+                        string.Equals(x.GetType().Name, $"{apiId}Api",
                         StringComparison.InvariantCultureIgnoreCase))
                         : null;
                         this.Logger.Debug($"Process internal response for Progress - {request.Progress} with apiId - {apiId} ");
@@ -95,7 +95,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
                         is IEnumerable<object> list
                         ? list.FirstOrDefault(x =>
                         string.Equals(x.GetType().Name,
-                        $"{request.MessageHeader.MessageID}{request.MessageHeader.Command}{"Handler"}",
+                        $"{request.MessageHeader.MessageID}{request.MessageHeader.Command}Handler",
                         StringComparison.InvariantCultureIgnoreCase))
                         : null;
 
@@ -127,10 +127,9 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
         /// <returns>ApiMessageId</returns>
         private static string GetApiMessageIdFromRequestId(MessageResponse messageResponse, Dictionary<string, EApiMessageId> jobDetailsInProgress)
         {
-            EApiMessageId apiMessageId;
             foreach (var requestDetails in messageResponse.RequestDetails)
             {
-                if (jobDetailsInProgress.TryGetValue(requestDetails.RequestId, out apiMessageId))
+                if (jobDetailsInProgress.TryGetValue(requestDetails.RequestId, out EApiMessageId apiMessageId))
                 {
                     return apiMessageId.ToString();
                 }

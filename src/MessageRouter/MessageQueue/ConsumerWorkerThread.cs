@@ -28,7 +28,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
         /// </summary>
         public void RetrieveWorkItem()
         {
-            while (0 == 0)
+            while (true)
             {
                 var peekItem = _controller.WaitForTheNewItem();
                 Task.Run(() =>

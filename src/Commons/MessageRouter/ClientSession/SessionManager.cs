@@ -83,9 +83,8 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
             if (SessionQueue.TryGetValue(source, out SessionInfo currentSession))
             {
                 Logger.Debug($"Refreshing session for {source}");
-                SessionInfo session = currentSession;
-                session.SessionSignature = Guid.NewGuid().ToString();
-                session.ResetSequenceNo();
+                currentSession.SessionSignature = Guid.NewGuid().ToString();
+                currentSession.ResetSequenceNo();
             }
         }
 
@@ -107,7 +106,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
                     };
 
                     SessionQueue.TryAdd(id.Source, id);
-                    sbSessions.Append(($"{SessionQueue[id.Source].Source}-{SessionQueue[id.Source].SessionSignature}, "));
+                    sbSessions.Append($"{SessionQueue[id.Source].Source}-{SessionQueue[id.Source].SessionSignature}, ");
                 }
             }
             catch (Exception ex)
