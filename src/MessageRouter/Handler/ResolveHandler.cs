@@ -16,16 +16,16 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
         /// </summary>
         private readonly ILogger Logger = LogManager.GetLogger(typeof(ResolveHandler));
         private readonly IServiceProvider _serviceProvider;
-        private readonly ISessionManager _workflowSessionManager;
+        private readonly ISessionManager _sessionManager;
 
         /// <summary>
         /// Initialize an instance of <see cref="ResolveHandler"/>
         /// </summary>
         /// <param name="serviceProvider"></param>
-        public ResolveHandler(IServiceProvider serviceProvider, ISessionManager workflowSessionManager)
+        public ResolveHandler(IServiceProvider serviceProvider, ISessionManager sessionManager)
         {
             this._serviceProvider = serviceProvider;
-            this._workflowSessionManager = workflowSessionManager;
+            this._sessionManager = sessionManager;
         }
 
         /// <summary>
@@ -115,7 +115,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.Handler
                 string messageText = queueItem.Message is BaseModel model
                     ? MessageRouterManager.SerializeForLog(model)
                     : JsonSerializer.Serialize(queueItem.Message);
-                this.Logger.Error($"Error occured while resolving handler and invoking method. Error message : {ex.Message} for source {queueItem.Source} and message Id {messageText} and Enable {_workflowSessionManager.GetType()}.RefreshSession once all the handlers are resolved");
+                this.Logger.Error($"Error occured while resolving handler and invoking method. Error message : {ex.Message} for source {queueItem.Source} and message Id {messageText} and Enable {_sessionManager.GetType()}.RefreshSession once all the handlers are resolved");
             }
         }
 

@@ -30,10 +30,10 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
         {
             while (true)
             {
-                var peekItem = _controller.WaitForTheNewItem();
+                var queueItem = _controller.WaitForTheNewItem();
                 Task.Run(() =>
                 {
-                    this.TriggerHandler(peekItem);
+                    this.TriggerHandler(queueItem);
                 });
             }
         }

@@ -29,7 +29,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
         /// <summary>
         /// Queue list items
         /// </summary>
-        private volatile List<T> List;
+        private volatile List<T> items;
 
         #endregion
 
@@ -40,7 +40,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
         /// </summary>
         public QueueController()
         {
-            List = new List<T>();
+            items = new List<T>();
         }
 
 
@@ -54,7 +54,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
             {
                 lock (locker)
                 {
-                    List.Add(t);
+                    items.Add(t);
                 }
                 resetEvent.Set();
             }
@@ -76,7 +76,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
                 int count;
                 lock (locker)
                 {
-                    count = List.Count;
+                    count = items.Count;
                 }
                 if (count == 0)
                 {
@@ -84,8 +84,8 @@ namespace Torritix.SupportAssist.Client.MessageRouter.MessageQueue
                 }
                 lock (locker)
                 {
-                    ret = List.FirstOrDefault();
-                    List.Remove(ret);
+                    ret = items.FirstOrDefault();
+                    items.Remove(ret);
                 }
                 return ret;
             }

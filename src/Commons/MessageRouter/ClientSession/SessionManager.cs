@@ -13,7 +13,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
     {
         #region Private variables
 
-        private readonly ConcurrentDictionary<EClientSource, SessionInfo> SessionQueue = new ConcurrentDictionary<EClientSource, SessionInfo>(100, Enum.GetValues(typeof(EClientSource)).Length);
+        private readonly ConcurrentDictionary<EClientSource, SessionInfo> Sessions = new ConcurrentDictionary<EClientSource, SessionInfo>(100, Enum.GetValues(typeof(EClientSource)).Length);
         private static readonly Logger.ILogger Logger = LogManager.GetLogger(typeof(SessionManager));
         #endregion
 
@@ -29,7 +29,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
 
         #endregion
             
-        #region MyRegion
+        #region Methods
        
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
         /// <returns>sequence number</returns>
         public int GetSequenceNumer(EClientSource source)
         {
-            return SessionQueue[source].NextSequenceNumber;
+            return Sessions[source].NextSequenceNumber;
         }
 
         /// <summary>
@@ -49,7 +49,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
         /// <returns>signature</returns>
         public string GetSessionSignature(EClientSource source)
         {
-            return SessionQueue[source].SessionSignature;
+            return Sessions[source].SessionSignature;
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
         {
             try
             {
-                if (SessionQueue[source].SessionSignature == sessionSignature)
+                if (Sessions[source].SessionSignature == sessionSignature)
                 {
                     return true;
                 }
@@ -80,7 +80,7 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
         /// <param name="source">Message source</param>
         public void RefreshSession(EClientSource source)
         {
-            if (SessionQueue.TryGetValue(source, out SessionInfo currentSession))
+            if (Sessions.TryGetValue(source, out SessionInfo currentSession))
             {
                 Logger.Debug($"Refreshing session for {source}");
                 currentSession.SessionSignature = Guid.NewGuid().ToString();
@@ -95,18 +95,18 @@ namespace Torritix.SupportAssist.Client.MessageRouter.ClientSession
         {
             try
             {
-                SessionQueue.Clear();
+                Sessions.Clear();
                 StringBuilder sbSessions = new StringBuilder();
                 foreach (EClientSource client in clientList)
                 {
-                    SessionInfo id = new SessionInfo()
+                    SessionInfo session = new SessionInfo()
                     {
                         SessionSignature = Guid.NewGuid().ToString(),
                         Source = client
                     };
 
-                    SessionQueue.TryAdd(id.Source, id);
-                    sbSessions.Append($"{SessionQueue[id.Source].Source}-{SessionQueue[id.Source].SessionSignature}, ");
+                    Sessions.TryAdd(session.Source, session);
+                    sbSessions.Append($"{Sessions[session.Source].Source}-{Sessions[session.Source].SessionSignature}, ");
                 }
             }
             catch (Exception ex)
